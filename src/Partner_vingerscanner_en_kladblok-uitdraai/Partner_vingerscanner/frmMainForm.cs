@@ -655,8 +655,13 @@ namespace Neurotec.Samples
              
             }
             LogLine(s, true, "C24");
-        
 
+            if (settings.ShowAllMatchingResults)
+            {
+                IdentificationDetailsForm form = new IdentificationDetailsForm();
+                form.Results = results;
+                form.ShowDialog();
+            }
         }
 
         private delegate void LogHandler(String text, bool scroll, bool mainLog, string messageNr);

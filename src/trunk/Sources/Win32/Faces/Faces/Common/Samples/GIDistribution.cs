@@ -492,6 +492,7 @@ namespace Neurotec.Samples
 				yield return new ProbabilityValuePair(this.GetWer(value0), value0);
 				yield return new ProbabilityValuePair(this.GetWer(value1), value1);
 				yield return new ProbabilityValuePair(this.GetWer(value2), value2);
+				yield break;
 			}
 
 			int startValue, endValue, stepValue;
@@ -544,6 +545,7 @@ namespace Neurotec.Samples
 				yield return new ProbabilityValuePair(this.GetWer(value0), value0);
 				yield return new ProbabilityValuePair(this.GetWer(value1), value1);
 				yield return new ProbabilityValuePair(this.GetWer(value2), value2);
+				yield break;
 			}
 
 			int startValue, endValue, stepValue;
@@ -594,6 +596,7 @@ namespace Neurotec.Samples
 				yield return new GICountValueTriple(GetFrc(value0), GetFac(value0), value0);
 				yield return new GICountValueTriple(GetFrc(value1), GetFac(value1), value1);
 				yield return new GICountValueTriple(GetFrc(value2), GetFac(value2), value2);
+				yield break;
 			}
 			int startValue, endValue, stepValue;
 			if (reversePolarity)
