@@ -1,4 +1,6 @@
 using System;
+using System.ComponentModel;
+using System.Configuration;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -27,7 +29,10 @@ public abstract class ProgramTest : IDisposable
         File.Delete(Path.Combine(Application.StartupPath, "database.dat"));
         File.Delete(StartupFile("input.txt"));
         File.Delete(StartupFile("log.txt"));
-        Settings.Default.Reset();
+        foreach (SettingsProperty property in Settings.Default.Properties)
+        {
+            Settings.Default[property.Name] = TypeDescriptor.GetConverter(property.PropertyType).ConvertFromInvariantString((string)property.DefaultValue);
+        }
     }
 
     public virtual void Dispose()
@@ -107,16 +112,16 @@ public abstract class ProgramTest : IDisposable
     }
 
     /// <summary>
-    /// Runs action while answering each dialog that opens: answer gets the dialog and closes it.
-    /// Returns the texts of the message boxes shown.
+    /// Runs action while answering each form of type T that opens: answer gets the form and closes it.
+    /// Message boxes are closed. Returns the texts of the message boxes shown.
     /// </summary>
-    protected static string Answer(Action action, Action<Form> answer)
+    protected static string Answer<T>(Action action, Action<T> answer) where T : Form
     {
         string messages = "";
         Timer timer = new Timer { Interval = 50 };
         timer.Tick += delegate
         {
-            foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
+            foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToArray())
             {
                 FieldInfo text = dialog.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
                 if (text != null)
@@ -124,7 +129,7 @@ public abstract class ProgramTest : IDisposable
                     messages += text.GetValue(dialog) + "\n";
                     dialog.Close();
                 }
-                else answer(dialog);
+                else if (dialog is T) answer((T)dialog);
             }
         };
         timer.Start();
