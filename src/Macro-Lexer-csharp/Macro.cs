@@ -626,6 +626,7 @@ namespace Neurotec.Samples
 			}
 
 			if (status == MacroStatus.Uninitialized) throw new MacroException("Arguments not found", index);
+			if (status != MacroStatus.Finished) throw new MacroException("Missing ')'", index);
 
 			return values;
 		}
