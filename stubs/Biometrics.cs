@@ -115,17 +115,12 @@ namespace Neurotec.Biometrics
 		private const int BlockSize = 16;
 		private const int MinRidgeBlocks = 12;
 		private const double MinBlockDeviation = 12;
+		/// <summary>Score below which impressions do not count as one finger in Generalize.</summary>
+		private const int GeneralizationThreshold = 40;
 
 		public bool UseQuality { get; set; }
 		/// <summary>Quality (0..255) below which a template is refused when UseQuality is on.</summary>
 		public byte QualityThreshold { get; set; }
-		/// <summary>Score below which impressions do not count as one finger in Generalize.</summary>
-		public int GeneralizationThreshold { get; set; }
-
-		public NFExtractor()
-		{
-			GeneralizationThreshold = 40;
-		}
 
 		/// <summary>
 		/// Makes a template from the image and leaves the processed (binarised) image in it.

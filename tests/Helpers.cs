@@ -104,6 +104,14 @@ public abstract class ProgramTest : IDisposable
         return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
     }
 
+    /// <summary>Enrolls an image file under id as the command vinger_inlezen does.</summary>
+    protected void EnrollAs(string id, string fileName)
+    {
+        Call("menuModeEnroll_Click", null, EventArgs.Empty);
+        typeof(MainForm).GetField("cCursistcode", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, id);
+        Open(fileName);
+    }
+
     /// <summary>Gives an image file to the main form as File > Open does.</summary>
     protected void Open(string fileName)
     {

@@ -13,12 +13,7 @@ public class RocTests : ProgramTest
         Start("", "");
         for (int k = 1; k <= fingers; k++)
         {
-            for (int i = 1; i <= impressions; i++)
-            {
-                Call("menuModeEnroll_Click", null, EventArgs.Empty);
-                typeof(MainForm).GetField("cCursistcode", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(form, "id" + k);
-                Open(Finger(k, i));
-            }
+            for (int i = 1; i <= impressions; i++) EnrollAs("id" + k, Finger(k, i));
         }
     }
 

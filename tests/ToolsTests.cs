@@ -161,12 +161,7 @@ public class DatabaseTests : ProgramTest
     {
         Settings.Default.SearchForDuplicates = false;
         Start("", "");
-        foreach (int k in new[] { 1, 2, 3, 4 })
-        {
-            Call("menuModeEnroll_Click", null, EventArgs.Empty);
-            typeof(MainForm).GetField("cCursistcode", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(form, "f" + k);
-            Open(Finger(k, 1));
-        }
+        foreach (int k in new[] { 1, 2, 3, 4 }) EnrollAs("f" + k, Finger(k, 1));
         int[] g = Data.Database.Records.Select(r => (int)new Neurotec.Biometrics.NFRecord(r.Template).G).ToArray();
         byte[] probe = Data.Database.Records["f3"].Template;
         int[] distances = Data.Database.Records.GetEnumerator(probe).Select(r => Math.Abs(new Neurotec.Biometrics.NFRecord(r.Template).G - g[2])).ToArray();

@@ -47,11 +47,11 @@ namespace Neurotec.Samples
             // 
             // nudHorz
             // 
-            this.nudHorz.Location = new System.Drawing.Point(160, 12);
+            this.nudHorz.Location = new System.Drawing.Point(170, 12);
             this.nudHorz.Maximum = new decimal(new int[] { 5000, 0, 0, 0 });
             this.nudHorz.Minimum = new decimal(new int[] { 50, 0, 0, 0 });
             this.nudHorz.Name = "nudHorz";
-            this.nudHorz.Size = new System.Drawing.Size(120, 20);
+            this.nudHorz.Size = new System.Drawing.Size(110, 20);
             this.nudHorz.TabIndex = 0;
             // 
             // lblVert
@@ -63,11 +63,11 @@ namespace Neurotec.Samples
             // 
             // nudVert
             // 
-            this.nudVert.Location = new System.Drawing.Point(160, 38);
+            this.nudVert.Location = new System.Drawing.Point(170, 38);
             this.nudVert.Maximum = new decimal(new int[] { 5000, 0, 0, 0 });
             this.nudVert.Minimum = new decimal(new int[] { 50, 0, 0, 0 });
             this.nudVert.Name = "nudVert";
-            this.nudVert.Size = new System.Drawing.Size(120, 20);
+            this.nudVert.Size = new System.Drawing.Size(110, 20);
             this.nudVert.TabIndex = 1;
             // 
             // btnOk

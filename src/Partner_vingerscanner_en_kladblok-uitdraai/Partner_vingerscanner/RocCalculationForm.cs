@@ -23,7 +23,7 @@ namespace Neurotec.Samples
         /// The pairs to match: Full every ordered pair, Half every unordered pair once, Minimal the
         /// genuine pairs as Half and impostor pairs only between the first records of each id.
         /// </summary>
-        public static IEnumerable<KeyValuePair<Record, Record>> GetPairs(IList<Record> records, MatchListType type)
+        private static IEnumerable<KeyValuePair<Record, Record>> GetPairs(IList<Record> records, MatchListType type)
         {
             for (int i = 0; i < records.Count; i++)
             {
@@ -47,7 +47,7 @@ namespace Neurotec.Samples
         }
 
         /// <summary>Matches the pairs with the matcher's raw scores (no threshold); same id is genuine.</summary>
-        public GIDistribution Calculate()
+        private GIDistribution Calculate()
         {
             List<int> genuines = new List<int>(), impostors = new List<int>();
             int threshold = Data.NMatcher.MatchingThreshold;
@@ -91,6 +91,7 @@ namespace Neurotec.Samples
                 }
             }
             tbResult.Text = sb.ToString();
+            tbResult.Select(0, 0);
         }
 
         #region Windows Form Designer generated code
