@@ -25,13 +25,14 @@ namespace Neurotec.Samples
         /// </summary>
         private static IEnumerable<KeyValuePair<Record, Record>> GetPairs(IList<Record> records, MatchListType type)
         {
+            HashSet<Record> firsts = new HashSet<Record>(records.GroupBy(r => r.Id).Select(g => g.First()));
             for (int i = 0; i < records.Count; i++)
             {
                 for (int j = type == MatchListType.Full ? 0 : i + 1; j < records.Count; j++)
                 {
                     if (i == j) continue;
                     if (type == MatchListType.Minimal && records[i].Id != records[j].Id
-                        && (records.First(r => r.Id == records[i].Id) != records[i] || records.First(r => r.Id == records[j].Id) != records[j])) continue;
+                        && !(firsts.Contains(records[i]) && firsts.Contains(records[j]))) continue;
                     yield return new KeyValuePair<Record, Record>(records[i], records[j]);
                 }
             }
