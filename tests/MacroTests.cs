@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Neurotec.Samples;
 using Xunit;
@@ -17,6 +19,7 @@ public class MacroTests
         macro.Functions.Add(new MacroFunction("Bool", new Func<bool, string>(v => "t" + v)));
         macro.Functions.Add(new MacroFunction("Text", new Func<string, string>(v => v ?? "null")));
         macro.Functions.Add(new MacroFunction("Fail", new Func<string, string>(v => { throw new InvalidOperationException(v); })));
+        macro.Functions.Add(new MacroFunction("None", new Func<string>(() => "none")));
         return macro.Execute();
     }
 
@@ -36,6 +39,22 @@ public class MacroTests
             "$(Double(1.5)) $(Float(2.5f)) $(Double(3)) $(Float(4)) $(Byte(255)) $(Char('x')) $(Bool(true)) $(Bool(false)) $(Text(\"a b\")) $(Text(null))"));
         Assert.Equal("012", Run("$(Number(FileName, 1))"));
         Assert.Equal("1", Run("$(Right(FileName, 1))"));
+        Assert.Equal("none", Run("$(None())"));
+    }
+
+    [Fact]
+    public void NumberConstantsReadTheSameInEveryCulture()
+    {
+        CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("nl-NL");
+        try
+        {
+            Assert.Equal("d1,5 f2,5", Run("$(Double(1.5)) $(Float(2.5f))"));
+        }
+        finally
+        {
+            Thread.CurrentThread.CurrentCulture = culture;
+        }
     }
 
     [Fact]
@@ -81,6 +100,6 @@ public class StringUtilsTests
     public void NumbersAreCountedFromEitherEnd()
     {
         Assert.Equal(new[] { "12", "345", "6", "345", "" }, new[] { StringUtils.GetNumber("a12b345c6", 1), StringUtils.GetNumber("a12b345c6", 2), StringUtils.GetNumber("a12b345c6", -1), StringUtils.GetNumber("a12b345c6", -2), StringUtils.GetNumber("a12b345c6", 4) });
-        Assert.Equal(new[] { "ab345c6", "a12b345c", "", "" }, new[] { StringUtils.RemoveNumber("a12b345c6", 1), StringUtils.RemoveNumber("a12b345c6", -1), StringUtils.RemoveNumber("a12b345c6", 0), StringUtils.RemoveNumber("abc", 1) });
+        Assert.Equal(new[] { "ab345c6", "a12b345c", "a12b345c6", "abc" }, new[] { StringUtils.RemoveNumber("a12b345c6", 1), StringUtils.RemoveNumber("a12b345c6", -1), StringUtils.RemoveNumber("a12b345c6", 0), StringUtils.RemoveNumber("abc", 1) });
     }
 }

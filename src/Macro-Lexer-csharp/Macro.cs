@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 
 namespace Neurotec.Samples
@@ -187,7 +188,7 @@ namespace Neurotec.Samples
 								}
 							}
 
-							if (status != MacroStatus.WaitingSeparator)
+							if (status != MacroStatus.WaitingSeparator && parsed != -1)
 							{
 								Type paramType = paramTypes[parsed];
 								bool compatible = paramType.IsAssignableFrom(type);
@@ -509,12 +510,12 @@ namespace Neurotec.Samples
 									if (float32)
 									{
 										type = typeof(float);
-										value = float.Parse(str);
+										value = float.Parse(str, CultureInfo.InvariantCulture);
 									}
 									else
 									{
 										type = typeof(double);
-										value = double.Parse(str);
+										value = double.Parse(str, CultureInfo.InvariantCulture);
 									}
 								}
 								else

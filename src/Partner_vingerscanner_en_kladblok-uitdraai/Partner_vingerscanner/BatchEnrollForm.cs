@@ -26,20 +26,25 @@ namespace Neurotec.Samples
             NGrayscaleImage image;
             try
             {
-                NImage loaded = NImage.FromFile(fileName, null);
-                image = (NGrayscaleImage)NImage.FromImage(NPixelFormat.Grayscale, 0,
-                    loaded.HorzResolution < 250 ? 500 : loaded.HorzResolution, loaded.VertResolution < 250 ? 500 : loaded.VertResolution, loaded);
+                using (NImage loaded = NImage.FromFile(fileName, null))
+                {
+                    image = (NGrayscaleImage)NImage.FromImage(NPixelFormat.Grayscale, 0,
+                        loaded.HorzResolution < 250 ? 500 : loaded.HorzResolution, loaded.VertResolution < 250 ? 500 : loaded.VertResolution, loaded);
+                }
             }
             catch (Exception ex)
             {
                 return ex.Message;
             }
-            NImage original = (NImage)image.Clone();
-            NfeExtractionStatus status;
-            NFRecord template = Data.NFExtractor.Extract(image, NFPosition.Unknown, NFImpressionType.LiveScanPlain, out status);
-            if (status != NfeExtractionStatus.TemplateCreated) return status.ToString();
-            Data.Database.Records.Add(id, template.Save(), Settings.Default.SaveImagesToDatabase ? original : null);
-            return "Enrolled";
+            using (image)
+            using (NImage original = (NImage)image.Clone())
+            {
+                NfeExtractionStatus status;
+                NFRecord template = Data.NFExtractor.Extract(image, NFPosition.Unknown, NFImpressionType.LiveScanPlain, out status);
+                if (status != NfeExtractionStatus.TemplateCreated) return status.ToString();
+                Data.Database.Records.Add(id, template.Save(), Settings.Default.SaveImagesToDatabase ? original : null);
+                return "Enrolled";
+            }
         }
 
         private void BatchEnrollForm_Shown(object sender, EventArgs e)

@@ -203,14 +203,13 @@ namespace Neurotec.Samples
 
                 OnImage((NGrayscaleImage)ea.Image.Clone(), String.Format("Image scanned from scanner {0}", getId(scanner.Id)), false);
 
+                set_vingerscan_input( getId(scanner.Id ) );
             }
             catch( Exception )
             {
                 LogLine("Het inscannen is niet goed gedaan, nieuwe poging?", false, "C08");
                 set_vingerscan_input("<vingerscan_opnieuw>");
             }
-
-            set_vingerscan_input( getId(scanner.Id ) );
 
 
                 int intptr = this.FindPartner();
@@ -364,6 +363,8 @@ namespace Neurotec.Samples
                     }
                     string error = String.Format("Inlezen vingerscan mislukt: {0}", vinger_tekst);
                     LogLine(error, true, "C12");
+                    UseWaitCursor = false;
+                    clone.Dispose();
 
                     set_vingerscan_input(vinger_tekst);
                     int intptr = this.FindPartner();
@@ -377,6 +378,8 @@ namespace Neurotec.Samples
             {
                 String error = String.Format("Inlees fout: {0}", ex.Message);
                 LogLine(error, true, "C13");
+                UseWaitCursor = false;
+                clone.Dispose();
                 MessageBox.Show(error, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
@@ -545,6 +548,7 @@ namespace Neurotec.Samples
 
             Data.Database.Records.Add(cCursistcode, Template.Save(), 
                 Settings.Default.SaveImagesToDatabase ? image : null);
+            cCursistcode = "";
 
             menuModeIdentify_Click(null, null);
             Visible = false;
@@ -671,6 +675,7 @@ namespace Neurotec.Samples
             {
                 LogHandler del = new LogHandler(Log);
                 Invoke(del, new object[] { text, scroll, mainLog, messageNr });
+                return;
             }
             else
             {
@@ -726,7 +731,7 @@ namespace Neurotec.Samples
 
             NImageFormat format = NImageFormat.Formats[saveFileDialog.FilterIndex - 1];
             string fileName = saveFileDialog.FileName;
-            if (System.IO.Path.GetExtension(fileName) == null)
+            if (String.IsNullOrEmpty(System.IO.Path.GetExtension(fileName)))
             {
                 fileName += '.' + format.DefaultFileExtension;
             }
@@ -789,6 +794,7 @@ namespace Neurotec.Samples
                 imageResolutionForm.VertResolution = vertResolution;
                 if (imageResolutionForm.ShowDialog() != DialogResult.OK)
                 {
+                    image.Dispose();
                     return;
                 }
                 horzResolution = imageResolutionForm.HorzResolution;
@@ -796,6 +802,7 @@ namespace Neurotec.Samples
             }
 
             NGrayscaleImage gray = (NGrayscaleImage)NImage.FromImage(NPixelFormat.Grayscale, 0, horzResolution, vertResolution, image);
+            image.Dispose();
 
             OnImage(gray, String.Format("Image loaded from file \"{0}\"", fileName), true);
         }
@@ -1357,8 +1364,8 @@ namespace Neurotec.Samples
                         Visible = false;
                         break;
                     case "vinger_inlezen":
-                        this.LogLine("Lees vingerscan in " + cCursistcode, false, "C30");
                         cCursistcode = strreader.ReadLine();
+                        this.LogLine("Lees vingerscan in " + cCursistcode, false, "C30");
 
                         menuModeEnroll_Click(null, null);
 

@@ -142,7 +142,7 @@ namespace Neurotec.Samples
 				}
 			}
 
-			return string.Empty;
+			return str;
 		}
 	}
 }

@@ -126,7 +126,7 @@ namespace Neurotec.Samples
 			}
 			double a0 = this.GetFar(startValue);
 			double f0 = far - a0;
-			int value = startValue + 1;
+			int value = startValue + stepValue;
 			while (value != endValue)
 			{
 				double a1 = this.GetFar(value);
@@ -163,7 +163,7 @@ namespace Neurotec.Samples
 			}
 			double a0 = this.GetFrr(startValue);
 			double f0 = frr - a0;
-			int value = startValue + 1;
+			int value = startValue + stepValue;
 			while (value != endValue)
 			{
 				double a1 = this.GetFrr(value);
@@ -270,7 +270,7 @@ namespace Neurotec.Samples
 			double a0 = this.GetFar(startValue);
 			double r0 = this.GetFrr(startValue);
 			double f0 = farFrrRatio - a0 / r0;
-			int value = startValue + 1;
+			int value = startValue + stepValue;
 			while (value != endValue)
 			{
 				double a1 = this.GetFar(value);
