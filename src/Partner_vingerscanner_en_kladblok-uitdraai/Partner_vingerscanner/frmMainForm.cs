@@ -111,7 +111,6 @@ namespace Neurotec.Samples
         private void scannerMan_ScannerAdded(object sender, FPScannerManScannerEventArgs e)
         {
             LogLine("Scanner plugged: {0}", false, "C01", getId(e.Scanner.Id));
-            Settings settings = Settings.Default;
           
                 OnNewScanner(e.Scanner);
             
@@ -777,8 +776,6 @@ namespace Neurotec.Samples
                 MessageBox.Show(String.Format("Probleem bijopenen bestand \"{0}\": {1}", fileName, ex.Message), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
-
-            Settings settings = Settings.Default;
 
             float horzResolution = image.HorzResolution;
             float vertResolution = image.VertResolution;
