@@ -1391,15 +1391,15 @@ namespace Neurotec.Samples
 
         private String getId(String cId)
         {
-            int person;
-            int vinger;
+            int start;
+            int end;
 
-            person = cId.IndexOf('{');
-            vinger = cId.IndexOf('}');
-            if (person >= 0 && vinger >= 0) return cId.Substring(person + 1, vinger - person - 1);
+            start = cId.IndexOf('{');
+            end = cId.IndexOf('}');
+            if (start >= 0 && end >= 0) return cId.Substring(start + 1, end - start - 1);
 
-            person = cId.IndexOf('\\');
-            if (person >= 0)  return cId.Substring(person + 1);
+            start = cId.IndexOf('\\');
+            if (start >= 0)  return cId.Substring(start + 1);
             return cId;
         }
         
