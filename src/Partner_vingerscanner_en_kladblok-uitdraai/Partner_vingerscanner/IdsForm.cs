@@ -6,7 +6,7 @@ using System.Windows.Forms;
 namespace Neurotec.Samples
 {
     /// <summary>
-    /// Makes one id a file from its name, by a macro the user types.
+    /// Makes an id for each file from its name, by a macro the user types.
     /// </summary>
     public class IdsForm : Form
     {
